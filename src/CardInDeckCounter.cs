@@ -1,0 +1,42 @@
+using UnityEngine.UI;
+using UnityEngine;
+
+
+/// <summary>
+/// Shows the remaining deck size of one player on its first child's Text.
+/// </summary>
+public class CardInDeckCounter : MonoBehaviour
+{
+    public GameObject Collection;
+    UnityEngine.UI.Text T;
+
+    [SerializeField]
+    private TurnState Owner;
+   
+
+
+    void Awake()
+    {
+        T = transform.GetChild(0).GetComponent<Text>();
+        
+    }
+
+
+
+    /// <summary>
+    /// Refreshed every frame, so the number follows any change in the deck without events.
+    /// </summary>
+    void Update()
+    {
+        if(Owner == TurnState.Player){
+            T.text = GameHandlerV2.Instance.Player1.Deck.GameObjects.Count.ToString();
+        }else if(Owner == TurnState.AI){
+            T.text = GameHandlerV2.Instance.Player2.Deck.GameObjects.Count.ToString();
+
+        }
+            
+
+    }
+
+
+}
