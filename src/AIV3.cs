@@ -172,7 +172,7 @@ public class AIV3 : PlayerV2
 
                 if(Attackers.Count > 0 && Defenders.Count > 0)
                 {
-                    if (_difficulty == AIDifficulty.Casual)
+                    if (_difficulty == AIDifficulty.Dumb)
                     {
                         AttackerCard = GetRandomAttackerCard(Attackers);
                         DefenderCard = GetRandomCard(Defenders);
@@ -303,7 +303,7 @@ public class AIV3 : PlayerV2
             for (int i = 0; i < ClampedCardRestockAmount; i++)
             {
 
-                if(_difficulty == AIDifficulty.Casual)
+                if(_difficulty == AIDifficulty.Dumb)
                 {
                     tmpCard = GetRandomCard(HandCards);
                 } else if(_difficulty == AIDifficulty.Normal)

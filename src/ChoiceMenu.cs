@@ -27,8 +27,8 @@ public class ChoiceMenu : MonoBehaviour
 
 
 
-        // A miner offers the special or cancel, and no normal attack.
-        if (CardSpecialBehaviour.Instance.ClickedObject.GetComponent<CardV2>().UnitRank == UnitRankInnumbers.MINER)
+        // A flag offers its special, the retreat, or cancel, and no normal attack.
+        if (CardSpecialBehaviour.Instance.ClickedObject.GetComponent<CardV2>().UnitRank == UnitRankInnumbers.FLAG)
         {
             Normal.transform.GetChild(0).gameObject.GetComponent<Text>().text = "CANCEL";
             Special.interactable = true;

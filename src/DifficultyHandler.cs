@@ -1,7 +1,6 @@
 using UnityEngine.UI;
 using UnityEngine;
 using System.IO;
-using Assets.Scripts.Assets.Scripts.Utils;
 using System;
 
 public class DifficultyHandler : MonoBehaviour
@@ -67,17 +66,17 @@ public class DifficultyHandler : MonoBehaviour
         {
             Start();
         }
-        // Only the Human and Normal values change the buttons; any other difficulty leaves their
+        // Only the Normal and Dumb values change the buttons; any other difficulty leaves their
         // interactable state as it was.
         if(Application.loadedLevelName.Contains("MainMenu"))
         {
-            if(ActiveDifficulty == AIDifficulty.Human)
+            if(ActiveDifficulty == AIDifficulty.Normal)
             {
                 // The button for the active difficulty is enabled and the other is disabled.
                 MainMenuHumanDifficulty.GetComponent<UnityEngine.UI.Button>().interactable = true;
                 MainMenuDumbDifficulty.GetComponent<UnityEngine.UI.Button>().interactable = false;
             }
-            else if (ActiveDifficulty == AIDifficulty.Normal)
+            else if (ActiveDifficulty == AIDifficulty.Dumb)
             {
                 MainMenuHumanDifficulty.GetComponent<UnityEngine.UI.Button>().interactable = false;
                 MainMenuDumbDifficulty.GetComponent<UnityEngine.UI.Button>().interactable = true;

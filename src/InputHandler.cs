@@ -102,7 +102,7 @@ public class InputHandler : MonoBehaviour
     /// Argument order is all, card, toBlack, toTransparent, lastAttack; toBlack maps to the
     /// switch-begin flag and toTransparent to switch-complete.
     /// </summary>
-    public void SetBlockInput(bool all, bool card, bool toBlack, bool toTransparent, bool lastAttack)
+    public void SetBlockInput(bool all, bool card = false, bool toBlack = false, bool toTransparent = false, bool lastAttack = false)
     {
         BlockInput = all;
         BlockInputCard = card;
