@@ -66,17 +66,18 @@ public class DifficultyHandler : MonoBehaviour
         {
             Start();
         }
-        // Only the Normal and Dumb values change the buttons; any other difficulty leaves their
+        // Only the Dumb and Normal values change the buttons; any other difficulty leaves their
         // interactable state as it was.
         if(Application.loadedLevelName.Contains("MainMenu"))
         {
-            if(ActiveDifficulty == AIDifficulty.Normal)
+            if(ActiveDifficulty == AIDifficulty.Dumb)
             {
-                // The button for the active difficulty is enabled and the other is disabled.
+                // The button for the active difficulty is disabled and the other is enabled, so a
+                // click chooses the other one.
                 MainMenuHumanDifficulty.GetComponent<UnityEngine.UI.Button>().interactable = true;
                 MainMenuDumbDifficulty.GetComponent<UnityEngine.UI.Button>().interactable = false;
             }
-            else if (ActiveDifficulty == AIDifficulty.Dumb)
+            else if (ActiveDifficulty == AIDifficulty.Normal)
             {
                 MainMenuHumanDifficulty.GetComponent<UnityEngine.UI.Button>().interactable = false;
                 MainMenuDumbDifficulty.GetComponent<UnityEngine.UI.Button>().interactable = true;

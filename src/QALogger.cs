@@ -26,6 +26,9 @@ public class QALogger : MonoBehaviour
 
     private bool collapse = false;
 
+    /// <summary>The log server's address; the page is posted to its save.php.</summary>
+    [SerializeField] private string ServerUrl = "http://203.0.113.10:80/";
+
     void Awake()
     {
         // Subscribing here and setting the flag below keeps OnEnable, which runs right after
@@ -180,7 +183,7 @@ public class QALogger : MonoBehaviour
         form.AddField("log", fileTxt);
 
         // The using block disposes the request when the coroutine finishes, even after an error.
-        using (UnityWebRequest www = UnityWebRequest.Post("http://203.0.113.10:80/save.php", form))
+        using (UnityWebRequest www = UnityWebRequest.Post(ServerUrl + "save.php", form))
         {
             yield return www.SendWebRequest();
 
@@ -194,7 +197,7 @@ public class QALogger : MonoBehaviour
             }
 
             // Runs whether or not the upload succeeded.
-            Application.OpenURL("http://203.0.113.10:80/");
+            Application.OpenURL(ServerUrl);
         }
     }
 

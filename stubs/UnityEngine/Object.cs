@@ -86,6 +86,9 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
+        private static int lastNumber;
+        /// <summary>The number the host shows and takes for this object.</summary>
+        public readonly int number = ++lastNumber;
         internal bool self = true, keep, prefab;
         public string tag = "Untagged";
 
@@ -145,18 +148,6 @@ namespace UnityEngine
         {
             foreach (Component c in components)
                 if (c is T t) return t;
-            return default;
-        }
-
-        public T GetComponentInChildren<T>()
-        {
-            T found = GetComponent<T>();
-            if (found != null) return found;
-            foreach (Transform child in transform.children)
-            {
-                found = child.gameObject.GetComponentInChildren<T>();
-                if (found != null) return found;
-            }
             return default;
         }
 
