@@ -6,7 +6,7 @@ using Xunit;
 public class MenuTests : Play
 {
     private static string Settings => Path.Combine(Application.persistentDataPath, "SettingsStrategoBattleCard.dat");
-    private static AudioSource Sound(string name) => AudioHandler.instance.transform.Cast<Transform>().Single(t => t.name == name).GetComponent<AudioSource>();
+    private static AudioSource Sound(string name) => Children(AudioHandler.instance.gameObject).Single(t => t.name == name).GetComponent<AudioSource>();
     private static bool Enabled(string button) => Shown(button).GetComponent<Button>().interactable;
 
     [Fact]
@@ -56,7 +56,7 @@ public class MenuTests : Play
     [Fact]
     public void TheTutorialPagesForwardAndBackAndStartsOverAfterTheLastPage()
     {
-        TutorialHandler tutorial = UnityEngine.Object.FindObjectOfType<TutorialHandler>();
+        TutorialHandler tutorial = Find<TutorialHandler>();
         Click("Tutorial");
         Assert.NotNull(Host.Find("Page1"));
         Assert.Null(Host.Find("Back"));
@@ -114,7 +114,7 @@ public class MenuTests : Play
             Environment.SetEnvironmentVariable("DISPLAY_SIZE", "720x1280");
             Restart();
             Assert.Equal(1f, Shown("MainMenu").transform.localScale.x, 3);
-            Assert.Equal(0.8f, UnityEngine.Object.FindObjectOfType<UIResizer>().transform.localScale.x, 3);
+            Assert.Equal(0.8f, Find<UIResizer>().transform.localScale.x, 3);
         }
         finally
         {

@@ -6,7 +6,7 @@ using Xunit;
 public class PanelTests : Play
 {
     private static string Tips => Path.Combine(Application.persistentDataPath, "InGameTipStrategoBattleCard.dat");
-    private static GameObject Inside(string parent, string name) => Shown(parent).transform.Cast<Transform>().First(t => t.name == name).gameObject;
+    private static GameObject Inside(string parent, string name) => Children(Shown(parent)).First(t => t.name == name).gameObject;
     private static int Turn(string name) => Mathf.RoundToInt(Shown(name).transform.localRotation.eulerAngles.z);
 
     [Fact]
@@ -61,7 +61,7 @@ public class PanelTests : Play
         SetUp(Game.Player1);
         GameObject scout = Cards(Game.Player1.Frontline.GameObjects).First(c => Card(c).UnitRank == UnitRankInnumbers.SCOUT);
         Click(scout);
-        Assert.Equal("Pointer" + Card(scout).PositionInFrontline, Shown("Pointers").transform.Cast<Transform>().Single(t => t.gameObject.activeSelf).name);
+        Assert.Equal("Pointer" + Card(scout).PositionInFrontline, Children(Shown("Pointers")).Single(t => t.gameObject.activeSelf).name);
         Click(Inside("ScoutTip", "Close"));
         Assert.Contains("\"ScoutHint\":true", File.ReadAllText(Tips));
     }

@@ -51,6 +51,10 @@ public abstract class Play
 
     protected static CardV2 Card(GameObject card) => card.GetComponent<CardV2>();
 
+    protected static T Find<T>() => (T)(object)UnityEngine.Object.FindObjectOfType(typeof(T));
+
+    protected static List<Transform> Children(GameObject parent) => Enumerable.Range(0, parent.transform.childCount).Select(parent.transform.GetChild).ToList();
+
     /// <summary>Opens a game from the main menu with a known deal.</summary>
     protected static void Start(string play = "PlayPvE", int seed = 7, bool multipleAttacks = false, AIDifficulty difficulty = AIDifficulty.Dumb)
     {

@@ -13,7 +13,6 @@ namespace UnityEngine
         public static float deltaTime => Host.FrameTime;
         public static float time => Runtime.time;
         public static float timeSinceLevelLoad => Runtime.time - Runtime.levelStart;
-        public static int frameCount => Runtime.frame;
     }
 
     public enum LogType { Error, Assert, Warning, Log, Exception }
@@ -21,7 +20,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Application.Report(message?.ToString() ?? "Null", "", LogType.Log);
-        public static void LogWarning(object message) => Application.Report(message?.ToString() ?? "Null", "", LogType.Warning);
         public static void LogError(object message) => Application.Report(message?.ToString() ?? "Null", Environment.StackTrace, LogType.Error);
         public static void LogException(Exception exception) => Application.Report(exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "", LogType.Exception);
     }
