@@ -124,7 +124,11 @@ public static class Scenes
         Basics();
         AudioObjects();
         RectTransform canvas = Canvas("MainMenu", false);
-        Transform c = canvas;
+        UIResizer resizer = Make("MenuContent", canvas).AddComponent<UIResizer>();
+        resizer.currentRect = canvas;
+        resizer.referenceRect = new Rect(0, 0, 1080, 1920);
+        resizer.WidthHeightScale = 0.5f;
+        Transform c = resizer.transform;
         ButtonHandler menu = Script<ButtonHandler>("ButtonHandler");
         StatisticsUI statistics = Script<StatisticsUI>("StatisticsUI");
         TutorialHandler tutorial = Script<TutorialHandler>("TutorialHandler");
@@ -202,10 +206,6 @@ public static class Scenes
         Press("CloseTutorial", box.transform, "Close", tutorial.CloseTutorial, 0, -450);
         Set(tutorial, "TutorialBox", box);
 
-        UIResizer resizer = Make("MenuContent", c).AddComponent<UIResizer>();
-        resizer.currentRect = canvas;
-        resizer.referenceRect = new Rect(0, 0, 1080, 1920);
-        resizer.WidthHeightScale = 0.5f;
         DebugTools();
     }
 

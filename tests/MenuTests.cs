@@ -114,7 +114,7 @@ public class MenuTests : Play
             Environment.SetEnvironmentVariable("DISPLAY_SIZE", "720x1280");
             Restart();
             Assert.Equal(1f, Shown("MainMenu").transform.localScale.x, 3);
-            Assert.Equal(0.8f, Find<UIResizer>().transform.localScale.x, 3);
+            Assert.Equal(0.8f, Shown("MenuContent").transform.localScale.x, 3);
         }
         finally
         {

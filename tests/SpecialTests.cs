@@ -9,6 +9,13 @@ public class SpecialTests : Play
 
     private static string Caption(Button button) => button.transform.GetChild(0).GetComponent<Text>().text;
 
+    /// <summary>The first round of the last attack rows: the acting card and the cards beside it.</summary>
+    private static void AssertFirstRound(UnitRankInnumbers actor, List<GameObject> beside)
+    {
+        Assert.Equal(actor, BattleResultHandler.Instance.WinnerPos1.transform.GetChild(0).GetComponent<CardV2>().UnitRank);
+        Assert.All(beside, slot => Assert.Equal(1, slot.transform.childCount));
+    }
+
     private static GameObject Own(UnitRankInnumbers rank) => Cards(Game.Player1.Frontline.GameObjects).First(c => Card(c).UnitRank == rank);
 
     [Fact]
@@ -28,9 +35,7 @@ public class SpecialTests : Play
         Click(enemies[2]);
         Assert.True(Card(enemies[0]).WasAttacked && Card(enemies[2]).WasAttacked);
         Assert.False(Card(enemies[1]).WasAttacked);
-        Assert.Equal(1, BattleResultHandler.Instance.WinnerPos1.transform.childCount);
-        Assert.Equal(UnitRankInnumbers.SCOUT, BattleResultHandler.Instance.WinnerPos1.transform.GetChild(0).GetComponent<CardV2>().UnitRank);
-        Assert.All(BattleResultHandler.Instance.result1PosScout, slot => Assert.Equal(1, slot.transform.childCount));
+        AssertFirstRound(UnitRankInnumbers.SCOUT, BattleResultHandler.Instance.result1PosScout);
         Wait(2);
         Assert.Equal(TurnState.AI, Game.CurrentTurn);
     }
@@ -73,8 +78,7 @@ public class SpecialTests : Play
         List<GameObject> hand = Cards(Game.Player2.Hand.GameObjects);
         Assert.Equal(3, hand.Count);
         Assert.All(hand, card => Assert.True(Card(card).WasAttacked && Card(card).CurrentFace == CardFace.FaceUp));
-        Assert.Equal(UnitRankInnumbers.SPY, BattleResultHandler.Instance.WinnerPos1.transform.GetChild(0).GetComponent<CardV2>().UnitRank);
-        Assert.All(BattleResultHandler.Instance.result1PosSpy, slot => Assert.Equal(1, slot.transform.childCount));
+        AssertFirstRound(UnitRankInnumbers.SPY, BattleResultHandler.Instance.result1PosSpy);
         Wait(2);
         Assert.Equal(TurnState.AI, Game.CurrentTurn);
     }
@@ -109,7 +113,7 @@ public class SpecialTests : Play
         Assert.True(Game.Player1.InSetup);
         Assert.Equal(8, Cards(Game.Player1.Hand.GameObjects).Count);
         Assert.Equal(32, Game.Player1.Deck.GameObjects.Count);
-        Assert.Equal(1, BattleResultHandler.Instance.WinnerPos1.transform.childCount);
+        AssertFirstRound(UnitRankInnumbers.FLAG, BattleResultHandler.Instance.result1PosFlag);
         SetUp(Game.Player1);
         Assert.Equal(TurnState.AI, Game.CurrentTurn);
         Assert.False(Game.Player1.InSetup);
@@ -134,7 +138,7 @@ public class SpecialTests : Play
         Click("EndTurn1");
         Wait(10);
         Assert.Contains("Flag Special!", Output.ToString());
-        Assert.Equal(UnitRankInnumbers.FLAG, BattleResultHandler.Instance.WinnerPos1.transform.GetChild(0).GetComponent<CardV2>().UnitRank);
+        AssertFirstRound(UnitRankInnumbers.FLAG, BattleResultHandler.Instance.result1PosFlag);
         Assert.False(Game.Player2.InSetup);
         Assert.Equal(5, Cards(Game.Player2.Frontline.GameObjects).Count);
         Assert.Equal(TurnState.Player, Game.CurrentTurn);
