@@ -80,9 +80,14 @@ public abstract class Play
         Wait(1);
     }
 
+    /// <summary>A special card offers its menu first: ATTACK there.</summary>
     protected static GameObject Attack(GameObject attacker, GameObject defender)
     {
         Click(attacker);
+        if (CardSpecialBehaviour.Instance.ChoiceMenu.activeSelf)
+        {
+            Click(CardSpecialBehaviour.Instance.ChoiceMenu.GetComponent<ChoiceMenu>().Normal.gameObject);
+        }
         Click(defender);
         Wait(2);
         return attacker;

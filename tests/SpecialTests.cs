@@ -124,8 +124,8 @@ public class SpecialTests : Play
         Assert.Equal(TurnState.Player, Game.CurrentTurn);
         Assert.True(Game.BattleState);
         GameObject attacker = Cards(Game.Player1.Frontline.GameObjects).First(c => Card(c).CanAttack);
-        Attack(attacker, Cards(Game.Player2.Frontline.GameObjects).First());
-        Assert.NotEqual(CardState.InBattle, Card(attacker).cardState);
+        Attack(attacker, Cards(Game.Player2.Frontline.GameObjects).First(c => !Card(c).HasAttacked));
+        Assert.True(Card(attacker).HasAttacked || Card(attacker).cardState == CardState.InGraveyard);
     }
 
     [Fact]
