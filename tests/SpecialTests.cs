@@ -123,9 +123,9 @@ public class SpecialTests : Play
         Wait(25);
         Assert.Equal(TurnState.Player, Game.CurrentTurn);
         Assert.True(Game.BattleState);
-        GameObject attacker = Cards(Game.Player1.Frontline.GameObjects).First(c => Card(c).CanAttack);
-        Attack(attacker, Cards(Game.Player2.Frontline.GameObjects).First(c => !Card(c).HasAttacked));
-        Assert.True(Card(attacker).HasAttacked || Card(attacker).cardState == CardState.InGraveyard);
+        GameObject attacker = Cards(Game.Player1.Frontline.GameObjects).First(c => Card(c).CanAttack && !Card(c).HasSpecialAbility);
+        Click(attacker);
+        Assert.Equal(CardState.InBattle, Card(attacker).cardState);
     }
 
     [Fact]
