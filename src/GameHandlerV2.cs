@@ -71,7 +71,6 @@ public class GameHandlerV2 : MonoBehaviour
         SetupPlayer2Position = SetupPlayer2.transform.position;
 
         // The game starts with both sides in setup and Player 1 active.
-        CurrentTurn = TurnState.Player;
         Player1.IsActive = true;
         Player1.InSetup = true;
         Player2.InSetup = true;
