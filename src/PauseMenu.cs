@@ -18,15 +18,15 @@ public class PauseMenu : MonoBehaviour
             AudioHandler.instance.ButtonSound.Play();
         }
 
-        // Toggling blocks input each time, even when this click closes the panel.
-        InputHandler.Instance.SetBlockInput(true,false,false,false,false);
         if (!PauseScreenPanel.activeInHierarchy)
         {
+            InputHandler.Instance.SetBlockInput(true,false,false,false,false);
             PauseScreenPanel.SetActive(true);
 
         }
         else
         {
+            InputHandler.Instance.SetBlockInput(false,false,true,true,false);
             PauseScreenPanel.SetActive(false);
 
         }

@@ -18,14 +18,15 @@ public class ShowLastAttack : MonoBehaviour
         {
             AudioHandler.instance.ButtonSound.Play();
         }
-        InputHandler.Instance.SetBlockInput(true, false, false, false, false);
         if (!LastAttackPanel.activeInHierarchy)
         {
+            InputHandler.Instance.SetBlockInput(true, false, false, false, false);
             LastAttackPanel.SetActive(true);
 
         }
         else
         {
+            InputHandler.Instance.SetBlockInput(false, false, true, true, false);
             LastAttackPanel.SetActive(false);
 
         }

@@ -36,6 +36,21 @@ public class PanelTests : Play
     }
 
     [Fact]
+    public void APanelClosedByItsOwnButtonLeavesTheCardsClickable()
+    {
+        Start();
+        SetUp(Game.Player1);
+        Click("Pause1");
+        Click("Pause1");
+        Assert.False(InputHandler.Instance.BlockInput);
+        Click("LastAttack1");
+        Click("LastAttack1");
+        GameObject card = Cards(Game.Player1.Frontline.GameObjects).First(c => Card(c).CanAttack && !Card(c).HasSpecialAbility);
+        Click(card);
+        Assert.Equal("AttackPositionPlayer1", card.transform.parent.name);
+    }
+
+    [Fact]
     public void ATipClosedIsSavedAndNotShownAgain()
     {
         Start();
