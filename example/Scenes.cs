@@ -68,11 +68,16 @@ public static class Scenes
         return source;
     }
 
+    /// <summary>What the engine's canvas scaler, with a 1080x1920 reference resolution, scales a canvas by on this display.</summary>
+    private static float Fit => Mathf.Min(Display.main.systemWidth / 1080f, Display.main.systemHeight / 1920f);
+
     private static RectTransform Canvas(string name, bool gameplay)
     {
-        GameObject canvas = Make(name);
+        GameObject scaler = Make("CanvasScaler");
+        scaler.transform.localScale = Fit * Vector3.one;
+        GameObject canvas = Make(name, scaler.transform);
         var rect = (RectTransform)canvas.transform;
-        rect.sizeDelta = new Vector2(Display.main.systemWidth, Display.main.systemHeight);
+        rect.sizeDelta = new Vector2(Display.main.systemWidth / Fit, Display.main.systemHeight / Fit);
         GameResize resize = canvas.AddComponent<GameResize>();
         resize.isGameplay = gameplay;
         resize.currentRect = rect;
@@ -97,6 +102,7 @@ public static class Scenes
     {
         GameSetup setup = Script<GameSetup>("GameSetup");
         GameObject tools = Make("DebugUI", setup.transform);
+        tools.transform.localScale = Fit * Vector3.one;
         DebugUI debug = tools.AddComponent<DebugUI>();
         ButtonHandlerGame level = tools.AddComponent<ButtonHandlerGame>();
         CardVisibility visibility = tools.AddComponent<CardVisibility>();
@@ -445,7 +451,7 @@ public static class Scenes
             Set(results, "result" + row + "PosAttack", slots.Take(1).ToList());
             Set(results, "result" + row + "PosScout", slots.Take(2).ToList());
             Set(results, "result" + row + "PosSpy", slots.Take(3).ToList());
-            Set(results, "result" + row + "PosFlag", slots.ToList());
+            Set(results, "result" + row + "PosFlag", Repeat(5, i => Make("FlagSlot" + i, line.transform, -180 + i * 150, 0)));
         }
         results.ResultsAdded = Repeat(5, i => false);
 

@@ -113,8 +113,13 @@ public class MenuTests : Play
             Assert.Equal(0.875f, Shown("Board").transform.localScale.x, 3);
             Environment.SetEnvironmentVariable("DISPLAY_SIZE", "720x1280");
             Restart();
-            Assert.Equal(1f, Shown("MainMenu").transform.localScale.x, 3);
-            Assert.Equal(0.8f, Shown("MenuContent").transform.localScale.x, 3);
+            Assert.Equal(1f, Shown("MenuContent").transform.localScale.x, 3);
+            Shown("Title");
+            Click("PlayPvE");
+            Wait(1);
+            Shown("Done");
+            Shown("Pause1");
+            Shown("DebugButton");
         }
         finally
         {

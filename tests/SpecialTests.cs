@@ -10,10 +10,11 @@ public class SpecialTests : Play
     private static string Caption(Button button) => button.transform.GetChild(0).GetComponent<Text>().text;
 
     /// <summary>The first round of the last attack rows: the acting card and the cards beside it.</summary>
-    private static void AssertFirstRound(UnitRankInnumbers actor, List<GameObject> beside)
+    private static void AssertFirstRound(UnitRankInnumbers actor, List<GameObject> beside, string face = null)
     {
         Assert.Equal(actor, BattleResultHandler.Instance.WinnerPos1.transform.GetChild(0).GetComponent<CardV2>().UnitRank);
         Assert.All(beside, slot => Assert.Equal(1, slot.transform.childCount));
+        if (face != null) Assert.All(beside, slot => Assert.Equal(face, slot.transform.GetChild(0).GetComponent<Image>().sprite.name));
     }
 
     private static GameObject Own(UnitRankInnumbers rank) => Cards(Game.Player1.Frontline.GameObjects).First(c => Card(c).UnitRank == rank);
@@ -113,7 +114,7 @@ public class SpecialTests : Play
         Assert.True(Game.Player1.InSetup);
         Assert.Equal(8, Cards(Game.Player1.Hand.GameObjects).Count);
         Assert.Equal(32, Game.Player1.Deck.GameObjects.Count);
-        AssertFirstRound(UnitRankInnumbers.FLAG, BattleResultHandler.Instance.result1PosFlag);
+        AssertFirstRound(UnitRankInnumbers.FLAG, BattleResultHandler.Instance.result1PosFlag, "Red back");
         SetUp(Game.Player1);
         Assert.Equal(TurnState.AI, Game.CurrentTurn);
         Assert.False(Game.Player1.InSetup);
@@ -138,7 +139,7 @@ public class SpecialTests : Play
         Click("EndTurn1");
         Wait(10);
         Assert.Contains("Flag Special!", Output.ToString());
-        AssertFirstRound(UnitRankInnumbers.FLAG, BattleResultHandler.Instance.result1PosFlag);
+        AssertFirstRound(UnitRankInnumbers.FLAG, BattleResultHandler.Instance.result1PosFlag, "Blue back");
         Assert.False(Game.Player2.InSetup);
         Assert.Equal(5, Cards(Game.Player2.Frontline.GameObjects).Count);
         Assert.Equal(TurnState.Player, Game.CurrentTurn);
