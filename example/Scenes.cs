@@ -73,11 +73,12 @@ public static class Scenes
 
     private static RectTransform Canvas(string name, bool gameplay)
     {
+        float fit = Fit;
         GameObject scaler = Make("CanvasScaler");
-        scaler.transform.localScale = Fit * Vector3.one;
+        scaler.transform.localScale = fit * Vector3.one;
         GameObject canvas = Make(name, scaler.transform);
         var rect = (RectTransform)canvas.transform;
-        rect.sizeDelta = new Vector2(Display.main.systemWidth / Fit, Display.main.systemHeight / Fit);
+        rect.sizeDelta = new Vector2(Display.main.systemWidth / fit, Display.main.systemHeight / fit);
         GameResize resize = canvas.AddComponent<GameResize>();
         resize.isGameplay = gameplay;
         resize.currentRect = rect;
