@@ -185,10 +185,10 @@ public class AIV3 : PlayerV2
 
                 if (AttackerCard != null)
                 {
-                    // A FLAG attacker means the flag special was chosen in HumanAI. The coroutine
-                    // ends without OnBattleComplete, so ending the turn rests on HAIFlagSpecial
-                    // and what it triggers.
-                    if (AttackerCard.GetComponent<CardV2>().UnitRank == UnitRankInnumbers.FLAG)
+                    // A FLAG attacker of the Normal AI means the flag special was chosen in HumanAI.
+                    // The coroutine ends without OnBattleComplete, so ending the turn rests on
+                    // HAIFlagSpecial and what it triggers.
+                    if (_difficulty == AIDifficulty.Normal && AttackerCard.GetComponent<CardV2>().UnitRank == UnitRankInnumbers.FLAG)
                     {
                         yield break;
                     }

@@ -51,8 +51,8 @@ public class CardSpecialBehaviour : MonoBehaviour
             BattleResultHandler.Instance.ClearCardFromLastBattleList();
         }
 
-        // Rank 0 is treated as the flag; a card of any other rank still hides the menu and sets
-        // SpecialBusy below.
+        // Rank 0 is treated as the flag; a card of any other rank still hides the menu below. Only
+        // the scout stays busy, until its reveals are used.
         if (ClickedObject.GetComponent<CardV2>().UnitRank == 0)
         {
             Debug.Log("Red Flag Special!");
@@ -61,6 +61,7 @@ public class CardSpecialBehaviour : MonoBehaviour
         else if (ClickedObject.GetComponent<CardV2>().UnitRank == UnitRankInnumbers.SCOUT)
         {
             GameHandlerV2.Instance.SetCurrentActionTextTo("Click Cards to Scout!");
+            SpecialBusy = true;
             SpecialScoutBehaviour();
         }
         else if (ClickedObject.GetComponent<CardV2>().UnitRank == UnitRankInnumbers.SPY)
@@ -70,9 +71,6 @@ public class CardSpecialBehaviour : MonoBehaviour
 
         AudioHandler.instance.ButtonSound.Play();
         HideChoiceMenu();
-        // This is set after the branch, so it leaves SpecialBusy true even though the spy and flag
-        // branches have already cleared it.
-        SpecialBusy = true;
     }
 
     public void DoNormalAttack()
@@ -404,6 +402,7 @@ public class CardSpecialBehaviour : MonoBehaviour
                     // This is reached when a special with nothing to reveal is still busy and a
                     // card gets clicked, so the turn still ends.
                     Debug.Log("There are no cards left to reveal");
+                    ClickedObject = null;
                     ScoutRevealedCards.Clear();
                     StartCoroutine(EndingTurnOnActionDone());
                     SpecialBusy = false;

@@ -44,9 +44,9 @@ public class DifficultyHandler : MonoBehaviour
         }
         else
         {
-            // Destroy(this) removes only this component, not its GameObject; the load and Start
-            // calls below still run on it.
-            Destroy(this);
+            // Destroy takes effect at the end of the frame, so the load and Start calls below still
+            // run on it.
+            Destroy(gameObject);
         }
         LoadDifficulty();
         // Start is called here so the button references are filled during Awake; Unity calls Start

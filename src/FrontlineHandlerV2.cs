@@ -236,8 +236,6 @@ public class FrontlineHandlerV2 : MonoBehaviour
                 }
                 else
                 {
-                    // A slot with no CardV2 child never reaches this line, so its sign keeps its
-                    // last state.
                     IsSeenSign[loop].SetActive(false);
                 }
             }
@@ -249,6 +247,7 @@ public class FrontlineHandlerV2 : MonoBehaviour
             else
             {
                 ChildsFree[loop] = true;
+                IsSeenSign[loop].SetActive(false);
             }
         }
         CardsOnFrontline = cards;

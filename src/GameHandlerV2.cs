@@ -167,7 +167,7 @@ public class GameHandlerV2 : MonoBehaviour
         }
         else
         {
-            // A flag retreat leaves SpecialBusy set, so it is cleared with the attack count.
+            // A special left busy is cleared with the attack count.
             BattleHandlerV2.self.AmountOfAttacks = 0;
             CardSpecialBehaviour.Instance.SpecialBusy = false;
         }

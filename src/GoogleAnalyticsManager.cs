@@ -33,9 +33,7 @@ public class GoogleAnalyticsManager : MonoBehaviour
     {
         if (!_instance)
         {
-            // _instance is taken from FindObjectOfType, which may be a different object from this
-            // one when there are several in the scene.
-            _instance = (GoogleAnalyticsManager)FindObjectOfType(typeof(GoogleAnalyticsManager));
+            _instance = this;
             DontDestroyOnLoad(this.gameObject);
             InitGoogleAnalytics();
             LogScreen();

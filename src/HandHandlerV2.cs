@@ -203,7 +203,7 @@ public class HandHandlerV2 : MonoBehaviour
                 {
                     // Hides the marker for a non-card child; a slot with no children at all leaves
                     // its marker as it was.
-                    if (GameHandlerV2.Instance.SetupPlayer1Complete && GameHandlerV2.Instance.SetupPlayer2Complete && !GameHandlerV2.Instance.doingFakeSetup)
+                    if (GameHandlerV2.Instance.SetupPlayer1Complete && GameHandlerV2.Instance.SetupPlayer2Complete && !GameHandlerV2.Instance.doingFakeSetup && Childs.Count == IsSeenSign.Count)
                     {
                         IsSeenSign[i].SetActive(false);
                     }

@@ -67,14 +67,15 @@ public class InputHandler : MonoBehaviour
                         if (!BlockInput)
                         {
                             // Invoking a delegate with no subscribers throws here, so
-                            // OnClickedSwitchComplete and OnClickedCard must be set before clicks
-                            // arrive.
+                            // OnClickedSwitchComplete, OnClickedSwitchBegin and OnClickedCard must be
+                            // set before clicks arrive.
                             if (results[i].gameObject.transform.tag == "SwitchTurnTransparent" && !BlockInputSwitchComplete)
                             {
                                 OnClickedSwitchComplete(results[i].gameObject);
                                 return;
                             }else if(results[i].gameObject.transform.tag == "SwitchTurnBlack" && !BlockInputSwitchBegin)
                             {
+                                OnClickedSwitchBegin();
                                 return;
                             }else if(results[i].gameObject.transform.tag == "Card" && !BlockInputCard)
                             {
@@ -82,6 +83,7 @@ public class InputHandler : MonoBehaviour
                                 return;
                             }else if(results[i].gameObject.transform.tag == "ShowLastAttacks" && !BlockLastAttack)
                             {
+                                OnClickedLastAttack?.Invoke(results[i].gameObject);
                                 return;
                             }else if(results[i].gameObject.GetComponent<Button>() != null)
                             {

@@ -390,8 +390,7 @@ public class PlayerV2 : MonoBehaviour
     {
         if (IsActive)
         {
-            // With an empty hand, OnRestockDone runs here and the capacity check below can still
-            // run. If the frontline is also full, the turn-complete callback fires a second time.
+            // With an empty hand, OnRestockDone runs here and the capacity check below is skipped.
             if (Hand.CardsInHand == 0)
             {
                 if(Deck.GameObjects.Count == 0)
@@ -403,7 +402,7 @@ public class PlayerV2 : MonoBehaviour
                 }
                 OnRestockDone();
             }
-            if (Frontline.CardsOnFrontline < GameHandlerV2.Instance.MaxCardsOnFrontline)
+            else if (Frontline.CardsOnFrontline < GameHandlerV2.Instance.MaxCardsOnFrontline)
             {
                 if (ButtonDownObject != null)
                 {

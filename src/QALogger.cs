@@ -207,11 +207,10 @@ public class QALogger : MonoBehaviour
         string headerImage = string.Format(@"<div class=""headerImage""><img style=""max-width:512px; max-height:512px;"" src=""data: image / png; base64, {0}""/></div>", screenShotBase64);
         string headerItems = "";
         string style = @"<div class=""headerContainer""><div class=""headerName"">{0}</div><div class=""headerValue"">{1}</div></div>";
-        // Every value is inserted as raw HTML with no escaping, so markup in a device name or log
-        // text becomes part of the page.
+        // Every name and value is HTML-encoded, so markup in a device name or log text shows as text.
         foreach (KeyValuePair<string, string> item in header)
         {
-            headerItems += string.Format(style, item.Key, item.Value);
+            headerItems += string.Format(style, System.Net.WebUtility.HtmlEncode(item.Key), System.Net.WebUtility.HtmlEncode(item.Value));
         }
         div = string.Format(div, headerImage, headerItems);
         return div;
@@ -225,7 +224,7 @@ public class QALogger : MonoBehaviour
         foreach (var item in logs)
         {
             // Ticks come from DateTime.Now, so the time shown is the device's local clock.
-            logItems += string.Format(style, item.stackTrace, item.type, new DateTime(item.timeStamp).ToString("HH:mm:ss"), item.log, item.occurence);
+            logItems += string.Format(style, System.Net.WebUtility.HtmlEncode(item.stackTrace), item.type, new DateTime(item.timeStamp).ToString("HH:mm:ss"), System.Net.WebUtility.HtmlEncode(item.log), item.occurence);
         }
         div = string.Format(div, logItems);
         return div;

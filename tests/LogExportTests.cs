@@ -1,5 +1,6 @@
 using System.Net;
 using System.Net.Sockets;
+using UnityEngine;
 using Xunit;
 
 /// <summary>The QA log export to the log server stand-in on this machine.</summary>
@@ -20,6 +21,7 @@ public class LogExportTests : Play
         Restart();
         Environment.SetEnvironmentVariable("QA_LOG_SERVER", null);
         Click("PlayPvE");
+        Debug.Log("<b>Tom & \"Ann\"</b>");
         Click("DebugButton");
         Click("ExportLog");
         for (int i = 0; i < 500 && !Output.ToString().Contains("[open url]"); i++) Wait(0.1f);
@@ -38,6 +40,7 @@ public class LogExportTests : Play
             Assert.Contains("[open url] " + address, Output.ToString());
             string page = File.ReadAllText(Directory.GetFiles(folder).Single());
             Assert.Contains("Seed NO: ", page);
+            Assert.Contains("&lt;b&gt;Tom &amp; &quot;Ann&quot;&lt;/b&gt;", page);
             Assert.Contains("base64, iVBORw0KGgo", page);
             Assert.Contains(Path.GetFileName(Directory.GetFiles(folder).Single()), new HttpClient().GetStringAsync(address).Result);
         }

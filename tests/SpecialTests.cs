@@ -111,6 +111,7 @@ public class SpecialTests : Play
         Camera.main.transform.position = new Vector3(0, 5, -10);
         Click(Menu.Special.gameObject);
         Assert.Equal(new Vector3(0, 0, -10), Camera.main.transform.position);
+        Assert.False(CardSpecialBehaviour.Instance.SpecialBusy);
         Assert.True(Game.Player1.InSetup);
         Assert.Equal(8, Cards(Game.Player1.Hand.GameObjects).Count);
         Assert.Equal(32, Game.Player1.Deck.GameObjects.Count);
