@@ -51,8 +51,8 @@ public class CardSpecialBehaviour : MonoBehaviour
             BattleResultHandler.Instance.ClearCardFromLastBattleList();
         }
 
-        // Rank 0 is treated as the flag; a card of any other rank still hides the menu below. Only
-        // the scout stays busy, until its reveals are used.
+        // Rank 0 is treated as the flag; a card of any other rank still hides the menu and sets
+        // SpecialBusy below.
         if (ClickedObject.GetComponent<CardV2>().UnitRank == 0)
         {
             Debug.Log("Red Flag Special!");
@@ -61,7 +61,6 @@ public class CardSpecialBehaviour : MonoBehaviour
         else if (ClickedObject.GetComponent<CardV2>().UnitRank == UnitRankInnumbers.SCOUT)
         {
             GameHandlerV2.Instance.SetCurrentActionTextTo("Click Cards to Scout!");
-            SpecialBusy = true;
             SpecialScoutBehaviour();
         }
         else if (ClickedObject.GetComponent<CardV2>().UnitRank == UnitRankInnumbers.SPY)
@@ -71,6 +70,9 @@ public class CardSpecialBehaviour : MonoBehaviour
 
         AudioHandler.instance.ButtonSound.Play();
         HideChoiceMenu();
+        // The scout stays busy until its reveals are used and the spy until its turn ends; the flag
+        // retreat has left the battle for a new setup, so it leaves no special busy.
+        SpecialBusy = GameHandlerV2.Instance.BattleState;
     }
 
     public void DoNormalAttack()
