@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using System;
 using UnityEngine.Networking;
-using static SettingsHandler;
 
 /// <summary>
 /// Singleton holding the single/multiple attack choice; the choice is written to and read from a
