@@ -51,9 +51,8 @@ public class CardSpecialBehaviour : MonoBehaviour
             BattleResultHandler.Instance.ClearCardFromLastBattleList();
         }
 
-        // Rank 0 is treated as the flag; a card of any other rank still hides the menu and sets
-        // SpecialBusy below.
-        if (ClickedObject.GetComponent<CardV2>().UnitRank == 0)
+        // A card of a rank with no special still hides the menu and sets SpecialBusy below.
+        if (ClickedObject.GetComponent<CardV2>().UnitRank == UnitRankInnumbers.FLAG)
         {
             Debug.Log("Red Flag Special!");
             SpecialFlagBehaviour();
@@ -289,8 +288,6 @@ public class CardSpecialBehaviour : MonoBehaviour
                 GameHandlerV2.Instance.Game.SetActive(true);
             }
 
-            var currentHand = GameHandlerV2.Instance.Player2.Frontline.GameObjects;
-
             // This is recorded before ReturnAllCardsToDeck moves the flag card.
             BattleResultHandler.Instance.AddResultFlag(ClickedObject.GetComponent<CardV2>());
 
@@ -311,8 +308,6 @@ public class CardSpecialBehaviour : MonoBehaviour
         {
             isFlagSpecialUsedByPlayer1 = true;
             doneButton1.isClickable = true;
-            var currentHand = GameHandlerV2.Instance.Player1.Frontline.GameObjects;
-
             BattleResultHandler.Instance.AddResultFlag(ClickedObject.GetComponent<CardV2>());
 
             GameHandlerV2.Instance.SetupPlayer1Complete = false;

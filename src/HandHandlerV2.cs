@@ -176,13 +176,12 @@ public class HandHandlerV2 : MonoBehaviour
         int count = 0;
         for (int i = 0; i < Childs.Count; i++)
         {
-            // Despite the name, true means the slot holds a card.
-            bool Empty = false;
+            bool HoldsCard = false;
             for (int j = 0; j < Childs[i].childCount; j++)
             {
                 if (Childs[i].GetChild(j).GetComponent<CardV2>() != null)
                 {
-                    Empty = true;
+                    HoldsCard = true;
                     // Attack markers change only after both players finish setup and outside fake
                     // setup; the count check keeps IsSeenSign[i] in range.
                     if(GameHandlerV2.Instance.SetupPlayer1Complete && GameHandlerV2.Instance.SetupPlayer2Complete && !GameHandlerV2.Instance.doingFakeSetup && Childs.Count == IsSeenSign.Count)
@@ -209,7 +208,7 @@ public class HandHandlerV2 : MonoBehaviour
                     }
                 }
             }
-            if (Empty)
+            if (HoldsCard)
             {
                 ChildsFree[i] = false;
                 count++;
