@@ -24,7 +24,7 @@ public class AIV3 : PlayerV2
         base.SetupStart();
 
         //Basically set the setup positions to be valid..
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < GameHandlerV2.Instance.MaxCardsOnFrontline; i++)
         {
             // Five random hand cards go to the frontline so the setup positions count as filled.
             // Each is removed from the hand list so it cannot be picked twice.
@@ -80,7 +80,7 @@ public class AIV3 : PlayerV2
         Frontline.Childs = Frontline.SetupPositions;
         Frontline.ChildsFree.Clear();
         Frontline.GameObjects.Clear();
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < GameHandlerV2.Instance.MaxCardsOnFrontline; i++)
         {
             Frontline.GameObjects.Add(null);
             Frontline.ChildsFree.Add(true);
@@ -94,7 +94,7 @@ public class AIV3 : PlayerV2
         }
 
         //Basically set the setup positions to be valid..
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < GameHandlerV2.Instance.MaxCardsOnFrontline; i++)
         {
             GameObject Card = GetRandomCard(Hand.GameObjects);
             Frontline.OnClickToFrontline(Card, 0);
@@ -292,7 +292,7 @@ public class AIV3 : PlayerV2
         }
 
         //We get all place holders we have to replenish
-        int ClampedCardRestockAmount = Mathf.Clamp((GameHandlerV2.Instance.MaxCardsOnFrontline - Frontline.CardsOnFrontline), 0, 3);
+        int ClampedCardRestockAmount = Mathf.Clamp((GameHandlerV2.Instance.MaxCardsOnFrontline - Frontline.CardsOnFrontline), 0, GameHandlerV2.Instance.MaxHandSize);
 
         print("Cards to replenish: " + ClampedCardRestockAmount);
 

@@ -119,7 +119,7 @@ public class PlayerV2 : MonoBehaviour
         Frontline.GameObjects.Clear();
 
         // The 5 empty frontline slots set the frontline capacity used during setup.
-        for (int c = 0; c < 5; c++)
+        for (int c = 0; c < GameHandlerV2.Instance.MaxCardsOnFrontline; c++)
         {
             Frontline.GameObjects.Add(null);
             Frontline.ChildsFree.Add(true);
@@ -690,12 +690,12 @@ public class PlayerV2 : MonoBehaviour
         }
         // Only the first 3 hand cards keep game slots, in their original order. Every card after
         // those goes back into the deck.
-        int NumO = 0;
+        int keptCards = 0;
         for (int c = 0; c < Hand.GameObjects.Count; c++)
         {
             if (Hand.GameObjects.ElementAtOrDefault(c) != null)
             {
-                if (NumO >= 3)
+                if (keptCards >= GameHandlerV2.Instance.MaxHandSize)
                 {
                     Hand.GameObjects[c].GetComponent<CardV2>().SetParent(Deck.DeckHolder.transform);
                     Hand.GameObjects[c].GetComponent<CardV2>().ResetTransform();
@@ -704,9 +704,9 @@ public class PlayerV2 : MonoBehaviour
                 }
                 else
                 {
-                    Hand.GameObjects[c].GetComponent<CardV2>().SetParent(Hand.GamePositions[NumO]);
+                    Hand.GameObjects[c].GetComponent<CardV2>().SetParent(Hand.GamePositions[keptCards]);
                     Hand.GameObjects[c].GetComponent<CardV2>().ResetTransform();
-                    NumO++;
+                    keptCards++;
                 }
             }
         }
