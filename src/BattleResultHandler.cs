@@ -408,22 +408,22 @@ public class BattleResultHandler : MonoBehaviour
         a.GetComponent<CardV2>().SetParent(winnerPos.transform);
         a.GetComponent<CardV2>().ResetTransform();
 
-        GameObject _hand1 = Instantiate(ScoutedCard1.gameObject);
-        _hand1.GetComponent<CardV2>().WasAttacked = false;
-        _hand1.GetComponent<CardV2>().SetParent(pos[0].transform);
-        _hand1.GetComponent<CardV2>().ResetTransform();
+        GameObject _scouted1 = Instantiate(ScoutedCard1.gameObject);
+        _scouted1.GetComponent<CardV2>().WasAttacked = false;
+        _scouted1.GetComponent<CardV2>().SetParent(pos[0].transform);
+        _scouted1.GetComponent<CardV2>().ResetTransform();
 
-        GameObject _hand2 = Instantiate(ScoutedCard2.gameObject);
-        _hand2.GetComponent<CardV2>().WasAttacked = false;
-        _hand2.GetComponent<CardV2>().SetParent(pos[1].transform);
-        _hand2.GetComponent<CardV2>().ResetTransform();
+        GameObject _scouted2 = Instantiate(ScoutedCard2.gameObject);
+        _scouted2.GetComponent<CardV2>().WasAttacked = false;
+        _scouted2.GetComponent<CardV2>().SetParent(pos[1].transform);
+        _scouted2.GetComponent<CardV2>().ResetTransform();
 
         ActionArrow.SetActive(true);
         ActionArrow.GetComponent<ActionShower>().SetAction(action);
 
         a.SetActive(true);
-        _hand1.SetActive(true);
-        _hand2.SetActive(true);
+        _scouted1.SetActive(true);
+        _scouted2.SetActive(true);
     }
 
     /// <summary>

@@ -8,7 +8,7 @@ using UnityEngine;
 public class CardInDeckCounter : MonoBehaviour
 {
     public GameObject Collection;
-    UnityEngine.UI.Text T;
+    Text CountText;
 
     [SerializeField]
     private TurnState Owner;
@@ -17,7 +17,7 @@ public class CardInDeckCounter : MonoBehaviour
 
     void Awake()
     {
-        T = transform.GetChild(0).GetComponent<Text>();
+        CountText = transform.GetChild(0).GetComponent<Text>();
         
     }
 
@@ -29,9 +29,9 @@ public class CardInDeckCounter : MonoBehaviour
     void Update()
     {
         if(Owner == TurnState.Player){
-            T.text = GameHandlerV2.Instance.Player1.Deck.GameObjects.Count.ToString();
+            CountText.text = GameHandlerV2.Instance.Player1.Deck.GameObjects.Count.ToString();
         }else if(Owner == TurnState.AI){
-            T.text = GameHandlerV2.Instance.Player2.Deck.GameObjects.Count.ToString();
+            CountText.text = GameHandlerV2.Instance.Player2.Deck.GameObjects.Count.ToString();
 
         }
             

@@ -457,11 +457,11 @@ public class PlayerV2 : MonoBehaviour
                 // With no clicked card, the battle ends once every frontline entry, plus the card
                 // currently in battle, either cannot attack or has already attacked.
                 int CannotAttackOrHasAttackedCount = 0;
-                for (int Object = 0; Object < Frontline.GameObjects.Count; Object++)
+                for (int i = 0; i < Frontline.GameObjects.Count; i++)
                 {
-                    if (Frontline.GameObjects.ElementAtOrDefault(Object) != null)
+                    if (Frontline.GameObjects.ElementAtOrDefault(i) != null)
                     {
-                        if (Frontline.GameObjects[Object].GetComponent<CardV2>().CanAttack == false || Frontline.GameObjects[Object].GetComponent<CardV2>().HasAttacked == true)
+                        if (Frontline.GameObjects[i].GetComponent<CardV2>().CanAttack == false || Frontline.GameObjects[i].GetComponent<CardV2>().HasAttacked == true)
                         {
                             CannotAttackOrHasAttackedCount++;
                         }
@@ -581,20 +581,20 @@ public class PlayerV2 : MonoBehaviour
 
     protected void CheckAttackAvaiable()
     {
-        string cardsleftins = Owner.ToString();
+        string message = Owner.ToString();
         if (Deck.DeckIsEmpty)
         {
-            cardsleftins += " has an empty deck";
+            message += " has an empty deck";
             if (Hand.CardsInHand == 0)
             {
-                cardsleftins += ", and an empty hand";
+                message += ", and an empty hand";
                 // The player counts as stuck only when the deck and hand are both empty and no
                 // frontline card can attack, whether or not attacking ends the turn. The callback
                 // goes to whichever player object matches the owner.
                 if (!Frontline.ACardOnFrontlineCanAttackEndTurn() && !Frontline.ACardOnFrontlineCanAttack())
                 {
-                    cardsleftins += ", and no cards able to attack";
-                    Debug.Log(cardsleftins);
+                    message += ", and no cards able to attack";
+                    Debug.Log(message);
                     if (Owner ==TurnState.Player)
                     {
                         GameHandlerV2.Instance.Player1.OnNoAttackAvaiable();
@@ -610,17 +610,17 @@ public class PlayerV2 : MonoBehaviour
 
     protected void CheckAttackAvaiableToEndTurn()
     {
-        string cardsleftins = Owner.ToString();
+        string message = Owner.ToString();
         if (Deck.DeckIsEmpty)
         {
-            cardsleftins += " has an empty deck";
+            message += " has an empty deck";
             if (Hand.CardsInHand == 0)
             {
-                cardsleftins += ", and an empty hand";
+                message += ", and an empty hand";
                 if (!Frontline.ACardOnFrontlineCanAttack())
                 {
-                    cardsleftins += ", and no cards able to attack";
-                    Debug.Log(cardsleftins);
+                    message += ", and no cards able to attack";
+                    Debug.Log(message);
                     if (Owner == TurnState.Player)
                     {
                         GameHandlerV2.Instance.Player1.OnNoAttackAvaiable();

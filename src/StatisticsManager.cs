@@ -130,18 +130,18 @@ public class StatisticsManager : MonoBehaviour
     {
         // Fractions of a second are dropped. Example: 3725.9 seconds becomes 3725, shown as
         // 01:02:05.
-        int DeviderTracker = (int)TotalTimePlayed;
+        int wholeSeconds = (int)TotalTimePlayed;
 
         //Computations for hours:minutes:seconds of the timer - per Second
-        int hours = Mathf.FloorToInt(DeviderTracker / 3600f);
+        int hours = Mathf.FloorToInt(wholeSeconds / 3600f);
         // Hours are not wrapped, so 100 hours or more prints three digits.
         string tempHours = hours < 10 ? "0" + hours : "" + hours;
 
-        int minutes = Mathf.FloorToInt(DeviderTracker / 60f);
+        int minutes = Mathf.FloorToInt(wholeSeconds / 60f);
         minutes %= 60;
         string tempMinutes = minutes < 10 ? "0" + minutes : "" + minutes;
 
-        int seconds = DeviderTracker % 60;
+        int seconds = wholeSeconds % 60;
         string tempSeconds = seconds < 10 ? "0" + seconds : "" + seconds;
 
         return tempHours + ":" + tempMinutes + ":" + tempSeconds;
@@ -149,17 +149,17 @@ public class StatisticsManager : MonoBehaviour
 
     public string GetFastestTimeString()
     {
-        int DeviderTracker = (int)FastestGamePlayed;
+        int wholeSeconds = (int)FastestGamePlayed;
 
         //Computations for hours:minutes:seconds of the timer - per Second
-        int hours = Mathf.FloorToInt(DeviderTracker / 3600f);
+        int hours = Mathf.FloorToInt(wholeSeconds / 3600f);
         string tempHours = hours < 10 ? "0" + hours : "" + hours;
 
-        int minutes = Mathf.FloorToInt(DeviderTracker / 60f);
+        int minutes = Mathf.FloorToInt(wholeSeconds / 60f);
         minutes %= 60;
         string tempMinutes = minutes < 10 ? "0" + minutes : "" + minutes;
 
-        int seconds = DeviderTracker % 60;
+        int seconds = wholeSeconds % 60;
         string tempSeconds = seconds < 10 ? "0" + seconds : "" + seconds;
 
         return tempHours + ":" + tempMinutes + ":" + tempSeconds;
