@@ -284,7 +284,7 @@ public class AIV3 : PlayerV2
         for (int i = 0; i < GameHandlerV2.Instance.Player2.Collection.Cards.Count; i++)
         {
             // Hand cards are found by card state in the collection, not by the hand slots, so the
-            // Casual pick follows the actual InHand state.
+            // Dumb pick follows the actual InHand state.
             if (GameHandlerV2.Instance.Player2.Collection.Cards[i].GetComponent<CardV2>().cardState == CardState.InHand)
             {
                 HandCards.Add(GameHandlerV2.Instance.Player2.Collection.Cards[i]);
@@ -437,7 +437,6 @@ public class AIV3 : PlayerV2
         // empty list, which the caller checks through Defenders.Count.
         if (CanAttackCards.Count == 0 & Attack == true)
         {
-            CanAttackCards = null;
             return null;
         }
         else
@@ -611,8 +610,7 @@ public class AIV3 : PlayerV2
         // - 1) = 4.
         Average = Average / (Attacker.Count - countExcludeValue);
 
-        int ResultAverage = 0;
-        ResultAverage = Mathf.FloorToInt(Average);
+        int ResultAverage = Mathf.FloorToInt(Average);
 
         //We are going to exclude the main cards that cannot attack.
 
@@ -656,7 +654,7 @@ public class AIV3 : PlayerV2
             }
         }
 
-        GameObject PreferredAtackers = null; ;
+        GameObject PreferredAtackers = null;
         // This random pick is not used by the choice below.
         if (Attackers.Count > 0)
         {

@@ -255,7 +255,7 @@ public class BattleHandlerV2 : MonoBehaviour
         {
             // The winner can be the defender's flag, so this fires when either side's flag is
             // involved.
-            if (winner.GetComponent<CardV2>().UnitRank == UnitRankInnumbers.FLAG)
+            if (winner.UnitRank == UnitRankInnumbers.FLAG)
             {
                 OnFlagTaken(winner.gameObject);
                 yield break;
@@ -283,7 +283,7 @@ public class BattleHandlerV2 : MonoBehaviour
             // Winning as the side whose turn it is keeps the turn in multi-attack games until the
             // win count equals MaxCardsOnFrontline; e.g. with 5 frontline slots the turn passes
             // after the fifth win.
-            if (winner.GetComponent<CardV2>().PlayerOwner == GameHandlerV2.Instance.CurrentTurn)
+            if (winner.PlayerOwner == GameHandlerV2.Instance.CurrentTurn)
             {
 
                 AmountOfAttacks++;
@@ -375,15 +375,15 @@ public class BattleHandlerV2 : MonoBehaviour
 
         // Debug log entries use RF for the player side and BF for the AI side, with frontline
         // positions, and skip flag attackers.
-        if (Attacker.GetComponent<CardV2>().UnitRank != UnitRankInnumbers.FLAG)
+        if (Attacker.UnitRank != UnitRankInnumbers.FLAG)
         {
             if (Attacker.PlayerOwner == TurnState.Player)
             {
-                debugString = "RF" + Attacker.GetComponent<CardV2>().PositionInFrontline + " >> BF" + Defender.GetComponent<CardV2>().PositionInFrontline;
+                debugString = "RF" + Attacker.PositionInFrontline + " >> BF" + Defender.PositionInFrontline;
             }
             else
             {
-                debugString = "BF" + Attacker.GetComponent<CardV2>().PositionInFrontline + " >> RF" + Defender.GetComponent<CardV2>().PositionInFrontline;
+                debugString = "BF" + Attacker.PositionInFrontline + " >> RF" + Defender.PositionInFrontline;
             }
             finalBattleLog = finalBattleLog + debugString + " , ";
             Debug.Log(finalBattleLog);

@@ -194,7 +194,7 @@ public class CardSpecialBehaviour : MonoBehaviour
             Debug.Log("BF" + Spy.PositionInFrontline + "-S" + " , ");
 
             var OpponentCards = GameHandlerV2.Instance.Player1.Hand.GameObjects;
-            var Extralistone = new List<GameObject>();
+            var revealedCards = new List<GameObject>();
             for (int i = 0; i < OpponentCards.Count; i++)
             {
                 if (OpponentCards.ElementAtOrDefault(i) != null)
@@ -202,23 +202,23 @@ public class CardSpecialBehaviour : MonoBehaviour
                     OpponentCards[i].GetComponent<CardV2>().WasAttacked = true;
                     OpponentCards[i].GetComponent<CardV2>().TurnCard();
                     OpponentCards[i].GetComponent<CardV2>().SwitchFace(CardFace.FaceUp);
-                    Extralistone.Add(OpponentCards[i]);
+                    revealedCards.Add(OpponentCards[i]);
                 }
             }
 
-            if (Extralistone.Count == 3)
+            if (revealedCards.Count == 3)
             {
-                BattleResultHandler.Instance.AddResultSpy(Spy, Extralistone[0].GetComponent<CardV2>(), Extralistone[1].GetComponent<CardV2>(), Extralistone[2].GetComponent<CardV2>());
+                BattleResultHandler.Instance.AddResultSpy(Spy, revealedCards[0].GetComponent<CardV2>(), revealedCards[1].GetComponent<CardV2>(), revealedCards[2].GetComponent<CardV2>());
             }
-            if (Extralistone.Count == 2)
+            if (revealedCards.Count == 2)
             {
-                BattleResultHandler.Instance.AddResultSpy(Spy, Extralistone[0].GetComponent<CardV2>(), Extralistone[1].GetComponent<CardV2>(), null);
+                BattleResultHandler.Instance.AddResultSpy(Spy, revealedCards[0].GetComponent<CardV2>(), revealedCards[1].GetComponent<CardV2>(), null);
             }
-            if (Extralistone.Count == 1)
+            if (revealedCards.Count == 1)
             {
-                BattleResultHandler.Instance.AddResultSpy(Spy, Extralistone[0].GetComponent<CardV2>(), null, null);
+                BattleResultHandler.Instance.AddResultSpy(Spy, revealedCards[0].GetComponent<CardV2>(), null, null);
             }
-            if (Extralistone.Count == 0)
+            if (revealedCards.Count == 0)
             {
                 BattleResultHandler.Instance.AddResultSpy(Spy, null, null, null);// SPy is alone
             }
@@ -377,15 +377,12 @@ public class CardSpecialBehaviour : MonoBehaviour
                             else if (ScoutRevealedCards.Count == 1)
                             {
                                 BattleResultHandler.Instance.AddResultScout(ScoutTemp.GetComponent<CardV2>(), ScoutRevealedCards[0].GetComponent<CardV2>(), null);
-                                var temp = ScoutRevealedCards[0].GetComponent<CardV2>().PositionInFrontline;
-                                Debug.Log("B" + temp);
+                                Debug.Log("B" + ScoutRevealedCards[0].GetComponent<CardV2>().PositionInFrontline);
                             }
                             else
                             {
                                 BattleResultHandler.Instance.AddResultScout(ScoutTemp.GetComponent<CardV2>(), ScoutRevealedCards[0].GetComponent<CardV2>(), ScoutRevealedCards[1].GetComponent<CardV2>());
-                                int temp = ScoutRevealedCards[0].GetComponent<CardV2>().PositionInFrontline;
-                                int temp2 = ScoutRevealedCards[1].GetComponent<CardV2>().PositionInFrontline;
-                                Debug.Log("B" + temp + ", B" + temp2);
+                                Debug.Log("B" + ScoutRevealedCards[0].GetComponent<CardV2>().PositionInFrontline + ", B" + ScoutRevealedCards[1].GetComponent<CardV2>().PositionInFrontline);
                             }
                             ScoutRevealedCards.Clear();
                             StartCoroutine(EndingTurnOnActionDone());
@@ -436,12 +433,12 @@ public class CardSpecialBehaviour : MonoBehaviour
             // The fixed rotation is overwritten right away by the card's rotation, so the menu
             // always follows the card's rotation.
             ChoiceMenu.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 180f));
-            ChoiceMenu.transform.localRotation = ClickedObject.gameObject.transform.rotation;
+            ChoiceMenu.transform.localRotation = ClickedObject.transform.rotation;
         }
         else if (ClickedObject.GetComponent<CardV2>().PlayerOwner == TurnState.Player)
         {
             ChoiceMenu.transform.localRotation = Quaternion.Euler(Vector3.zero);
-            ChoiceMenu.transform.localRotation = ClickedObject.gameObject.transform.rotation;
+            ChoiceMenu.transform.localRotation = ClickedObject.transform.rotation;
         }
     }
 

@@ -74,13 +74,13 @@ public class DifficultyHandler : MonoBehaviour
             {
                 // The button for the active difficulty is disabled and the other is enabled, so a
                 // click chooses the other one.
-                MainMenuHumanDifficulty.GetComponent<UnityEngine.UI.Button>().interactable = true;
-                MainMenuDumbDifficulty.GetComponent<UnityEngine.UI.Button>().interactable = false;
+                MainMenuHumanDifficulty.GetComponent<Button>().interactable = true;
+                MainMenuDumbDifficulty.GetComponent<Button>().interactable = false;
             }
             else if (ActiveDifficulty == AIDifficulty.Normal)
             {
-                MainMenuHumanDifficulty.GetComponent<UnityEngine.UI.Button>().interactable = false;
-                MainMenuDumbDifficulty.GetComponent<UnityEngine.UI.Button>().interactable = true;
+                MainMenuHumanDifficulty.GetComponent<Button>().interactable = false;
+                MainMenuDumbDifficulty.GetComponent<Button>().interactable = true;
             }
         }
     }

@@ -11,7 +11,7 @@ public class RNGenerator
 
     public static void SetSeed(int seed)
     {
-        RNGenerator.rnd = new System.Random(seed); // creates a new system random class with the set seed inserted
+        rnd = new System.Random(seed); // creates a new system random class with the set seed inserted
     }
     public static int Next() // return a non-negative int
     {
