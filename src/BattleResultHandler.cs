@@ -539,13 +539,13 @@ public class BattleResultHandler : MonoBehaviour
     /// Only the first child of each slot is destroyed, since each Add places one copy per slot.
     /// Destroy takes effect at the end of the frame, so childCount does not drop during this loop.
     /// </summary>
-    void ClearChildsList(List<GameObject> temp)
+    void ClearChildsList(List<GameObject> slots)
     {
-        for (int i = 0; i < temp.Count; i++)
+        for (int i = 0; i < slots.Count; i++)
         {
-            if (temp[i].transform.childCount > 0)
+            if (slots[i].transform.childCount > 0)
             {
-                Destroy(temp[i].transform.GetChild(0).gameObject);
+                Destroy(slots[i].transform.GetChild(0).gameObject);
             }
         }
     }
@@ -584,28 +584,28 @@ public class BattleResultHandler : MonoBehaviour
     /// <summary>
     /// Only the first child of each slot is turned. Empty slots are skipped.
     /// </summary>
-    void TurnToPlayer(List<GameObject> g)
+    void TurnToPlayer(List<GameObject> slots)
     {
-        if (g.Count != 0)
+        if (slots.Count != 0)
         {
-            foreach (GameObject x in g)
+            foreach (GameObject slot in slots)
             {
-                if (x.transform.childCount != 0)
+                if (slot.transform.childCount != 0)
                 {
-                    x.transform.GetChild(0).GetComponent<CardV2>().SwitchFace(CardFace.FaceUp);
-                    x.transform.GetChild(0).transform.localRotation = Quaternion.Euler(0, 0, 0);
+                    slot.transform.GetChild(0).GetComponent<CardV2>().SwitchFace(CardFace.FaceUp);
+                    slot.transform.GetChild(0).localRotation = Quaternion.Euler(0, 0, 0);
                 }
             }
 
         }
     }
 
-    void TurnToPlayer(GameObject g)
+    void TurnToPlayer(GameObject slot)
     {
-        if (g.transform.childCount != 0)
+        if (slot.transform.childCount != 0)
         {
-            g.transform.GetChild(0).GetComponent<CardV2>().SwitchFace(CardFace.FaceUp);
-            g.transform.GetChild(0).transform.localRotation = Quaternion.Euler(0, 0, 0);
+            slot.transform.GetChild(0).GetComponent<CardV2>().SwitchFace(CardFace.FaceUp);
+            slot.transform.GetChild(0).localRotation = Quaternion.Euler(0, 0, 0);
         }
     }
 }
