@@ -7,7 +7,6 @@ public class MenuTests : Play
 {
     private static string Settings => Path.Combine(Application.persistentDataPath, "SettingsStrategoBattleCard.dat");
     private static AudioSource Sound(string name) => Children(AudioHandler.instance.gameObject).Single(t => t.name == name).GetComponent<AudioSource>();
-    private static bool Enabled(string button) => Shown(button).GetComponent<Button>().interactable;
 
     [Fact]
     public void PlayLoadsTheGameSwitchesTheSoundAndTheMenuComesBack()

@@ -8,7 +8,6 @@ public class OpponentTests : Play
 {
     private static string Difficulty => Path.Combine(Application.persistentDataPath, "DifficultyStrategoBattleCard.dat");
     private static string Statistics => Path.Combine(Application.persistentDataPath, "StatisticsStrategoBattleCard.dat");
-    private static bool Enabled(string button) => Shown(button).GetComponent<Button>().interactable;
 
     [Fact]
     public void TheChosenDifficultyIsSavedShownReadBackAndPlayed()

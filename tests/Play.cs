@@ -36,6 +36,8 @@ public abstract class Play
 
     protected static GameObject Shown(string name) => Host.Find(name) ?? throw new Xunit.Sdk.XunitException(name + " is not on screen\n" + Host.Screen());
 
+    protected static bool Enabled(string button) => Shown(button).GetComponent<UnityEngine.UI.Button>().interactable;
+
     /// <summary>A click, then half a second for what it sets moving.</summary>
     protected static void Click(string name) => Click(Shown(name));
 
